@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing to Level.
+/// </summary>
+public class LevelKinect : Level {
+ 
+}
