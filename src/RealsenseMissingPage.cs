@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using UnityEngine.UI;
-using UnityEngine.Video;
 using UnityEngine.Events;
 
 public class RealsenseMissingPage : TransitionPage

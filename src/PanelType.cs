@@ -1,0 +1,5 @@
+public enum PanelType
+{
+    Left,
+    Right
+}

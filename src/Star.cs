@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class Star : MonoBehaviour
+{
+    public PlanetarySystem PlanetarySystem;
+    public bool Locked = false;
+}
