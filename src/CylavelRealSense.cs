@@ -210,14 +210,14 @@ public class CylavelRealSense : MonoBehaviour
             }
 
             // Extremities mode is what provides the EXTREMITY_CENTER point read in Update.
-            // Gestures are all disabled, so ProcessGesture receives nothing and GestureFist keeps
-            // its reset value of false.
+            // Only the fist gesture is enabled; Update passes it to ProcessGesture.
             ValidateStatus(handConfig.SetTrackingMode(PXCMHandData.TrackingModeType.TRACKING_MODE_EXTREMITIES));
             ValidateStatus(handConfig.EnableSegmentationImage(false));
             ValidateStatus(handConfig.EnableStabilizer(true));
             ValidateStatus(handConfig.SetSmoothingValue(1.0f));
             ValidateStatus(handConfig.EnableAllAlerts());
             ValidateStatus(handConfig.DisableAllGestures());
+            ValidateStatus(handConfig.EnableGesture("fist"));
 
             ValidateStatus(handConfig.ApplyChanges());
             handConfig.Dispose();
@@ -416,6 +416,14 @@ public class CylavelRealSense : MonoBehaviour
                             UnityEngine.Debug.Log("HandAlert:  " + alertData.label);
                         }
 
+                        // Handle Gestures
+                        for (Int32 i = 0; i < m_HandData.QueryFiredGesturesNumber(); ++i)
+                        {
+                            PXCMHandData.GestureData gestureData;
+                            m_HandData.QueryFiredGestureData(i, out gestureData);
+                            ProcessGesture(gestureData);
+                        }
+
                         // Handle Hand Data
                         PXCMHandData.IHand handData;
                         // Index 0 with near-to-far order means the hand closest to the camera.
@@ -530,7 +538,7 @@ public class CylavelRealSense : MonoBehaviour
     }
 
     /// <summary>
-    /// Latches the fist state from START/END events. Nothing in the shown code calls it.
+    /// Latches the fist state from START/END events.
     /// </summary>
     void
     ProcessGesture(PXCMHandData.GestureData gestureData)

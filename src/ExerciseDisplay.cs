@@ -42,7 +42,7 @@ public class ExerciseDisplay : MonoBehaviour
 
     public void Show(bool visible)
     {
-        gameObject.SetActive(false);
+        gameObject.SetActive(visible);
     }
 
     public void ShowGood()

@@ -15,7 +15,8 @@ public class ExerciseToeTouches : Exercise
 
     protected override void Reset()
     {
-        // Unlike the other exercises, this Reset does not call base.Reset.
+        base.Reset();
+
         HandsWereAboveKnees = false;
         HandsTouchedFeet = false;
     }

@@ -124,9 +124,8 @@ public class NGUIRealSenseInput : NGUICustomInput
     {
         while (true)
         {
-            // The test is on GestureFist == false, and with gestures disabled that is always true
-            // while the camera is valid, so the button is reported as held constantly.
-            if (CylavelRealSense.Instance.IsValid && CylavelRealSense.Instance.GestureFist == false)
+            // A closed fist holds mouse button 0.
+            if (CylavelRealSense.Instance.IsValid && CylavelRealSense.Instance.GestureFist)
             {
                 if (!m_GestureFist)
                 {
