@@ -45,8 +45,7 @@ namespace UnityEngine
         /// </summary>
         public static void PressKeys(params KeyCode[] keys)
         {
-            Input.s_Held = new HashSet<KeyCode>(keys);
-            Input.s_Down = new HashSet<KeyCode>(keys);
+            Input.s_Pressed = new HashSet<KeyCode>(keys);
         }
 
         /// <summary>
@@ -114,7 +113,6 @@ namespace UnityEngine
                 DestroyNow(obj);
             }
             s_Destroys.Clear();
-            Input.EndFrame();
 
             if (s_QuitRequested)
             {
