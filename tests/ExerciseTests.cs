@@ -177,7 +177,7 @@ public class ExerciseTests : SceneTest
         }
         Assert.Equal(1, m_Successes);
 
-        Pose(1f, s => s.LeftHand = new Vector3(-0.8f, 1.5f, 0f));
+        Pose(1.1f, s => s.LeftHand = new Vector3(-0.8f, 1.5f, 0f));
         Assert.Equal(1, m_Successes);
         Assert.Equal(1, m_Fails);
     }

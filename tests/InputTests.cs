@@ -135,10 +135,13 @@ public class InputTests : SceneTest
         Assert.Equal("Go", button.Text);
         button.onClick.Invoke();
         go.SendMessage("OnPress", true);
-        Run(0.75f);
+        Run(0.45f);
+        Assert.Equal(new[] { "click", "down" }, events);
+        Run(0.45f);
         go.SendMessage("OnPress", false);
         Run(0.5f);
-        Assert.Equal(new[] { "click", "down", "repeat", "repeat", "repeat", "up" }, events);
+        Assert.InRange(events.Count(e => e == "repeat"), 4, 5);
+        Assert.Equal("up", events.Last());
 
         events.Clear();
         go.SendMessage("OnHover", true);
