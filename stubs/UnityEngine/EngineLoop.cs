@@ -57,7 +57,7 @@ namespace UnityEngine
             Input.s_MouseHeld = new HashSet<int>(buttonsHeld);
         }
 
-        public static IList<Transform> Roots
+        internal static IList<Transform> Roots
         {
             get { return s_Roots.AsReadOnly(); }
         }

@@ -1,29 +1,29 @@
 // Stand-in for the Unity engine's UnityEngine.Matrix4x4; System.Numerics does the arithmetic.
-using N = System.Numerics;
+using SN = System.Numerics;
 
 namespace UnityEngine
 {
     public struct Matrix4x4
     {
         // Row-vector convention of System.Numerics: a point p maps to p * m.
-        N.Matrix4x4 m;
+        SN.Matrix4x4 m;
 
-        internal Matrix4x4(N.Matrix4x4 m)
+        internal Matrix4x4(SN.Matrix4x4 m)
         {
             this.m = m;
         }
 
         public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
         {
-            return new Matrix4x4(N.Matrix4x4.CreateScale(s.x, s.y, s.z) * N.Matrix4x4.CreateFromQuaternion(q.Numerics) * N.Matrix4x4.CreateTranslation(pos.x, pos.y, pos.z));
+            return new Matrix4x4(SN.Matrix4x4.CreateScale(s.x, s.y, s.z) * SN.Matrix4x4.CreateFromQuaternion(q.Numerics) * SN.Matrix4x4.CreateTranslation(pos.x, pos.y, pos.z));
         }
 
         public Matrix4x4 inverse
         {
             get
             {
-                N.Matrix4x4 inv;
-                N.Matrix4x4.Invert(m, out inv);
+                SN.Matrix4x4 inv;
+                SN.Matrix4x4.Invert(m, out inv);
                 return new Matrix4x4(inv);
             }
         }
@@ -38,13 +38,7 @@ namespace UnityEngine
 
         public Vector3 MultiplyPoint3x4(Vector3 point)
         {
-            N.Vector3 r = N.Vector3.Transform(new N.Vector3(point.x, point.y, point.z), m);
-            return new Vector3(r.X, r.Y, r.Z);
-        }
-
-        public Vector3 MultiplyVector(Vector3 v)
-        {
-            N.Vector3 r = N.Vector3.TransformNormal(new N.Vector3(v.x, v.y, v.z), m);
+            SN.Vector3 r = SN.Vector3.Transform(new SN.Vector3(point.x, point.y, point.z), m);
             return new Vector3(r.X, r.Y, r.Z);
         }
     }

@@ -30,15 +30,6 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Degrees about z, then x, then y, as the engine applies them.
-        /// </summary>
-        public static Quaternion Euler(float x, float y, float z)
-        {
-            const float d = (float)(Math.PI / 180.0);
-            return From(SN.Quaternion.CreateFromYawPitchRoll(y * d, x * d, z * d));
-        }
-
-        /// <summary>
         /// A rotation whose forward (z) axis looks along the direction, with its up axis toward up.
         /// </summary>
         public static Quaternion LookRotation(Vector3 forward, Vector3 up)
