@@ -130,4 +130,16 @@ sealed class GameProcess : IDisposable
         Play("click Andromeda", "wait 1.2", "click First Flight", "click Start", "wait 2");
         return Play("click LeftPanel/Next", "wait 1.5");
     }
+
+    /// <summary>
+    /// A new player to the map, then through the eat-food stage with one good food into the seed
+    /// runner, past its dialogue.
+    /// </summary>
+    public string PlayToRunner()
+    {
+        PlayToMap();
+        string screen = PlayToEatFood();
+        Play("click " + FoodButton(screen, "Garden Salad"), "wait 4", "click Start Mission", "wait 2");
+        return Play("click LeftPanel/Next", "wait 1.5");
+    }
 }

@@ -172,10 +172,7 @@ public class PlayTests
     {
         using (var game = new GameProcess(GameProcess.NewFolder()))
         {
-            game.PlayToMap();
-            string screen = game.PlayToEatFood();
-            game.Play("click " + GameProcess.FoodButton(screen, "Garden Salad"), "wait 4", "click Start Mission", "wait 2");
-            screen = game.Play("click LeftPanel/Next", "wait 1.5");
+            string screen = game.PlayToRunner();
             Assert.Contains("stack: FovWarningPage > HudPage > HandWavePage\n", screen);
 
             Assert.Contains("stack: FovWarningPage > HudPage > FaceRecognitionPage\n", game.Play("click Continue", "wait 1"));
@@ -216,15 +213,12 @@ public class PlayTests
     {
         using (var game = new GameProcess(GameProcess.NewFolder()))
         {
-            game.PlayToMap();
-            string screen = game.PlayToEatFood();
-            game.Play("click " + GameProcess.FoodButton(screen, "Garden Salad"), "wait 4", "click Start Mission", "wait 2", "click LeftPanel/Next", "wait 1.5");
+            game.PlayToRunner();
             game.Play("click Continue", "wait 6");
 
             Assert.Contains("stack: FovWarningPage > HudPage > FaceWarningPage  (paused)", game.Play("noface", "wait 2.5"));
 
-            screen = game.Play("face 0 0 600", "wait 4");
-            Assert.Contains("stack: FovWarningPage > HudPage\n", screen);
+            Assert.Contains("stack: FovWarningPage > HudPage\n", game.Play("face 0 0 600", "wait 4"));
         }
     }
 
@@ -233,15 +227,13 @@ public class PlayTests
     {
         using (var game = new GameProcess(GameProcess.NewFolder(), "--hand-tracking"))
         {
-            game.PlayToMap();
-            string screen = game.PlayToEatFood();
-            game.Play("click " + GameProcess.FoodButton(screen, "Garden Salad"), "wait 4", "click Start Mission", "wait 2", "click LeftPanel/Next", "wait 1.5");
+            game.PlayToRunner();
 
             Assert.Contains("stack: FovWarningPage > HudPage > HandRecognitionPage\n", game.Play("click Continue", "wait 1"));
 
             Assert.Contains("stack: FovWarningPage > HudPage > HandWarningPage  (paused)", game.Play("hand 0.1 0 0.5", "wait 4", "nohand", "wait 2.5"));
 
-            screen = game.Play("hand 0.1 0 0.5", "wait 12");
+            string screen = game.Play("hand 0.1 0 0.5", "wait 12");
             Assert.Contains("text Seeds: 1", screen);
             Assert.Contains("text Coins: 0", screen);
         }
