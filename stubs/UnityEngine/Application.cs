@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's UnityEngine.Application.
+// Stand-ins for the Unity engine's UnityEngine.Application and UnityEngine.Screen.
 namespace UnityEngine
 {
     public static class Application

@@ -139,11 +139,15 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>
+        /// Only behaviours live when the phase begins get the message; one made live during the
+        /// phase waits for the next frame.
+        /// </summary>
         static void SendToStarted(string message)
         {
-            foreach (Behaviour b in s_Behaviours.ToArray())
+            foreach (Behaviour b in s_Behaviours.FindAll(b => b.m_Live && b.m_Started))
             {
-                if (b.m_Live && b.m_Started)
+                if (b.m_Live)
                 {
                     Send(b, message);
                 }
