@@ -113,12 +113,21 @@ sealed class GameProcess : IDisposable
     }
 
     /// <summary>
-    /// A new player: the title, the cutscene, the pre-login dialogue, the login with a typed name
-    /// and the post-login dialogue, up to the galaxy map.
+    /// With a face in view at x, from the title through the cutscene and the pre-login dialogue,
+    /// then the commands that follow, on the login page.
+    /// </summary>
+    public string PlayToLogin(string faceX, params string[] then)
+    {
+        Play("face " + faceX + " 0 600", "wait 0.5", "click Play", "wait 4", "click LeftPanel/Next", "wait 1", "click RightPanel/Next");
+        return Play(then);
+    }
+
+    /// <summary>
+    /// A new player: the login with a typed name and the post-login dialogue, up to the galaxy map.
     /// </summary>
     public string PlayToMap()
     {
-        Play("face 0 0 600", "wait 0.5", "click Play", "wait 4", "click LeftPanel/Next", "wait 1", "click RightPanel/Next", "wait 4.5");
+        PlayToLogin("0", "wait 4.5");
         return Play("type Name Ann", "click Submit", "wait 3", "click LeftPanel/Next", "wait 1", "click RightPanel/Next", "wait 1.5");
     }
 

@@ -74,7 +74,7 @@ public class PlayTests
         string folder = GameProcess.NewFolder();
         using (var game = new GameProcess(folder))
         {
-            string screen = game.Play("face 0 0 600", "wait 0.5", "click Play", "wait 4", "click LeftPanel/Next", "wait 1", "click RightPanel/Next", "wait 4.5");
+            string screen = game.PlayToLogin("0", "wait 4.5");
             Assert.Contains("[LoginPage] state Registration", screen);
             Assert.Contains("button Submit: Submit (disabled)", screen);
 
@@ -104,7 +104,7 @@ public class PlayTests
         }
         using (var game = new GameProcess(folder))
         {
-            string screen = game.Play("face 0 0 600", "wait 0.5", "click Play", "wait 4", "click LeftPanel/Next", "wait 1", "click RightPanel/Next", "wait 2");
+            string screen = game.PlayToLogin("0", "wait 2");
 
             Assert.Contains("[LoginPage] state Confirmation", screen);
             Assert.Contains("text Welcome: Ann", screen);
@@ -199,9 +199,7 @@ public class PlayTests
     {
         using (var game = new GameProcess(GameProcess.NewFolder()))
         {
-            game.Play("face 300 0 600", "wait 0.5", "click Play", "wait 4", "click LeftPanel/Next", "wait 1", "click RightPanel/Next", "wait 1.5");
-
-            Assert.Contains("text Background/Text: Move Right", game.Play("wait 0.5"));
+            Assert.Contains("text Background/Text: Move Right", game.PlayToLogin("300", "wait 2"));
             Assert.Contains("text Background/Text: Move Away", game.Play("face 0 0 300", "wait 0.2"));
             Assert.Contains("text Background/Text: Face not found", game.Play("noface", "wait 1"));
             Assert.DoesNotContain("Background/Text", game.Play("face 0 0 600", "wait 0.2"));
