@@ -149,7 +149,6 @@ public class Scene
         PageSet pageSet = set.AddComponent<PageSet>();
 
         TitlePage title = MakePage<TitlePage>(set, "TitlePage");
-        Label("Title", title.transform, "Alien Health");
         title.Play = MakeButton("Play", title.transform, "Play");
         title.Privacy = MakeButton("Privacy", title.transform, "Privacy");
 

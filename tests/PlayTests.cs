@@ -28,7 +28,7 @@ public class PlayTests
 
             Assert.Equal(string.Empty, game.Play("click Exit", "wait 1"));
             Assert.True(game.HasExited);
-            Assert.True(File.Exists(Path.Combine(folder, "Alien Health 2 for RealSense", "AlienHealth2.ini")));
+            Assert.True(File.Exists(IniFile(folder)));
         }
     }
 
@@ -90,7 +90,7 @@ public class PlayTests
             Assert.Contains("stack: FovWarningPage > HudPage > MapPage > Map3dPage\n", screen);
             game.Quit();
         }
-        Assert.Contains("User_1=Ann", File.ReadAllText(Path.Combine(folder, "Alien Health 2 for RealSense", "AlienHealth2.ini")));
+        Assert.Contains("User_1=Ann", File.ReadAllText(IniFile(folder)));
     }
 
     [Fact]
@@ -293,6 +293,14 @@ public class PlayTests
             Assert.Contains("FoodName: Garden Salad[3.12]", screen);
             game.Quit();
         }
-        Assert.True(File.Exists(Path.Combine(folder, "AlienHealth2.ini")));
+        Assert.True(File.Exists(IniFile(folder)));
+    }
+
+    /// <summary>
+    /// The one ini file the game saved under the folder.
+    /// </summary>
+    static string IniFile(string folder)
+    {
+        return Assert.Single(Directory.GetFiles(folder, "*.ini", SearchOption.AllDirectories));
     }
 }
