@@ -47,6 +47,11 @@ public static class ScreenPrinter
                     screen.AppendLine("  fitness level: " + (lit < 0 ? "none" : lit.ToString()));
                 }
             }
+            HudPage hud = page as HudPage;
+            if (hud != null && hud.ShipTracker.gameObject.activeInHierarchy)
+            {
+                screen.AppendLine("  ship tracker: " + hud.Ship.anchoredPosition.x.ToString("0"));
+            }
         }
         screen.AppendLine("-- end --");
         return screen.ToString();

@@ -46,9 +46,7 @@ public class FoodData : MonoBehaviour
                     return;
                 
                 case XmlNodeType.Element:
-                    // The element name is matched exactly as spelled here; a data file using a
-                    // different spelling leaves Calories at zero.
-                    if(reader.Name == "Calroies")
+                    if(reader.Name == "Calories")
                     {
                         Calories.Read(reader);
                     }

@@ -146,6 +146,7 @@ public class HudPage : TransitionPage {
         Core.Instance.FoodInfoLeft.gameObject.SetActive(false);
         this.FitnessMeter.gameObject.SetActive(false);
         this.ShieldMeter.gameObject.SetActive(true);
+        this.ShipTracker.gameObject.SetActive(true);
         this.Coins.gameObject.SetActive(true);
         this.Seeds.gameObject.SetActive(true);
         this.StartMissionButton.gameObject.SetActive(false);

@@ -24,8 +24,7 @@ public class LetterBox : MonoBehaviour {
             float normalizedHeight = Screen.width / (aspect * Screen.height);
             GetComponent<Camera>().rect = new Rect(0f, (1f - normalizedHeight) / 2, 1f, normalizedHeight);
         }
-        else if (inAspect > aspect) {
-            // At exactly 16:9 neither branch runs and the camera rect stays as it was.
+        else {
             float normalizedWidth = Screen.height * aspect / Screen.width;
             GetComponent<Camera>().rect = new Rect((1f - normalizedWidth) / 2, 0f, normalizedWidth, 1f);
         }

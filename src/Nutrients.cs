@@ -14,7 +14,7 @@ public class Nutrients : MonoBehaviour
 		// With no food, every meter empties instantly with no animation.
 		if (food == null)
 		{
-			// EnergyMeter is not set here in either branch.
+			EnergyMeter.SetValue(0, 0);
 			CarbsMeter.SetValue(0, 0);
 			VitaminsMeter.SetValue(0, 0);
 			ProteinMeter.SetValue(0, 0);
@@ -24,6 +24,7 @@ public class Nutrients : MonoBehaviour
 		else
 		{
 			// Scores animate over 0.3 seconds.
+			EnergyMeter.SetValue(Core.Instance.FoodData.GetEnergyScore(food), 0.3f);
 			CarbsMeter.SetValue(Core.Instance.FoodData.GetCarbsScore(food), 0.3f);
 			VitaminsMeter.SetValue(Core.Instance.FoodData.GetVitaminsScore(food), 0.3f);
 			ProteinMeter.SetValue(Core.Instance.FoodData.GetProteinScore(food), 0.3f);

@@ -20,6 +20,7 @@ public class TitlePage : TransitionPage
 
     public void Play_Click()
     {
+        TransitionOutEnd -= Play_TransitionOutEnd;
         TransitionOutEnd += Play_TransitionOutEnd;
         TransitionToPop();
     }

@@ -48,6 +48,11 @@ public class EffectsTests : SceneTest
             Run(1f / 30f);
             Assert.Equal(0.75f, camera.rect.width, 3);
             Assert.Equal(0.125f, camera.rect.x, 3);
+
+            EngineLoop.SetScreenSize(1920, 1080);
+            Run(1f / 30f);
+            Assert.Equal(1f, camera.rect.width);
+            Assert.Equal(0f, camera.rect.x);
         }
         finally
         {

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
@@ -52,7 +53,7 @@ public class PlayTests
     {
         using (var game = new GameProcess(GameProcess.NewFolder()))
         {
-            string screen = game.Play("face 0 0 600", "wait 0.5", "click Play", "wait 1");
+            string screen = game.Play("face 0 0 600", "wait 0.5", "click Play", "click Play", "wait 1");
             Assert.Contains("stack: FovWarningPage > HudPage > CutscenePage\n", screen);
             Assert.Contains("button PauseButton: Pause", screen);
 
@@ -65,6 +66,7 @@ public class PlayTests
             Assert.Contains("text RightPanel/Name: Director Scarlett", screen);
 
             Assert.Contains("stack: FovWarningPage > HudPage > LoginPage\n", game.Play("click RightPanel/Next", "wait 1.5"));
+            Assert.Single(Regex.Matches(game.Log, "Start Level: +MapLevel"));
         }
     }
 
@@ -148,6 +150,7 @@ public class PlayTests
             Assert.Contains("stack: FovWarningPage > HudPage > NutrientsPage\n", screen);
             Assert.Contains("fitness level: 0", screen);
             Assert.DoesNotContain("StartMissionButton", screen);
+            Assert.Matches("meter Nutrients (Left|Right)/Energy: 0.24", screen);
 
             screen = game.Play("click " + GameProcess.FoodButton(screen, "Garden Salad"), "wait 4");
             Assert.Contains("meter InfoBar/Vitamins: 0.30", screen);
@@ -184,6 +187,7 @@ public class PlayTests
             Assert.Contains("text Seeds: 1", screen);
             Assert.Contains("text Coins: 1", screen);
             Assert.Contains("text ShieldMeter/Shields: 3", screen);
+            Assert.Contains("ship tracker: 421\n", screen);
 
             Assert.Contains("text LeftPanel/Dialogue: Great flying!", game.Play("click Continue", "wait 1"));
 
