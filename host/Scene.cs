@@ -194,16 +194,17 @@ public class Scene
         Ui("MovieImage", cutscene.transform).AddComponent<RawImage>();
 
         DialoguePage dialogue = MakePage<DialoguePage>(set, "DialoguePage");
-        dialogue.LeftPanel = MakePanel("LeftPanel", dialogue.transform);
-        dialogue.RightPanel = MakePanel("RightPanel", dialogue.transform);
+        dialogue.LeftPanel = Part(MakePanel("LeftPanel", dialogue.transform));
+        dialogue.RightPanel = Part(MakePanel("RightPanel", dialogue.transform));
         dialogue.DocBohdieImage = Blank();
         dialogue.DirectorScarlettImage = Blank();
+        string[] panels = { "LeftPanel", "RightPanel" };
         var dialogueStates = new AnimatorController();
-        dialogueStates.AddState("Idle", 0f, new DialoguePage_Idle());
+        dialogueStates.AddState("Idle", 0f, new ShowParts(panels), new DialoguePage_Idle());
         foreach (string side in new[] { "Left", "Right" })
         {
-            dialogueStates.AddState(side + "PanelOpen", 0f);
-            dialogueStates.AddState(side + "PanelClose", 0.25f);
+            dialogueStates.AddState(side + "PanelOpen", 0f, new ShowParts(panels, side + "Panel"));
+            dialogueStates.AddState(side + "PanelClose", 0.25f, new ShowParts(panels));
             dialogueStates.AddTransition("Idle", side + "PanelOpen", "Open" + side + "Panel");
             dialogueStates.AddTransition(side + "PanelOpen", side + "PanelClose", "Close" + side + "Panel");
             dialogueStates.AddTransition(side + "PanelClose", "Idle");
@@ -212,14 +213,15 @@ public class Scene
 
         LoginPage login = MakePage<LoginPage>(set, "LoginPage");
         Label("Text", login.transform, "Look at the camera to sign in.");
-        login.UserNameRegistration = Ui("Name", login.transform).AddComponent<InputField>();
-        login.SubmitRegistration = MakeButton("Submit", login.transform, "Submit");
-        login.UserNameConfirmation = Label("Welcome", login.transform, "");
+        login.UserNameRegistration = Part(Ui("Name", login.transform).AddComponent<InputField>());
+        login.SubmitRegistration = Part(MakeButton("Submit", login.transform, "Submit"));
+        login.UserNameConfirmation = Part(Label("Welcome", login.transform, ""));
+        string[] loginParts = { "Name", "Submit", "Welcome" };
         var loginStates = new AnimatorController();
-        loginStates.AddState("WaitForFace", 0f, new LoginPage_WaitForFace());
-        loginStates.AddState("Registration", 0f, new LoginPage_WaitForRegistration());
-        loginStates.AddState("Confirmation", 2f, new LoginPage_WaitForConfirmation());
-        loginStates.AddState("Done", 0f);
+        loginStates.AddState("WaitForFace", 0f, new ShowParts(loginParts), new LoginPage_WaitForFace());
+        loginStates.AddState("Registration", 0f, new ShowParts(loginParts, "Name", "Submit"), new LoginPage_WaitForRegistration());
+        loginStates.AddState("Confirmation", 2f, new ShowParts(loginParts, "Welcome"), new LoginPage_WaitForConfirmation());
+        loginStates.AddState("Done", 0f, new ShowParts(loginParts));
         loginStates.AddTransition("WaitForFace", "Registration", "NewUser", "FaceFound");
         loginStates.AddTransition("WaitForFace", "Confirmation", "ExistingUser", "FaceFound");
         loginStates.AddTransition("Registration", "Confirmation", "RegistrationComplete");
@@ -432,7 +434,11 @@ public class Scene
         mission.Lock = Ui("Lock", go.transform).AddComponent<Image>();
         mission.Attention = Ui("Attention", go.transform);
         mission.Callout = Ui("Callout", go.transform);
-        mission.Callout.AddComponent<Animator>();
+        mission.Callout.AddComponent<CanvasGroup>();
+        var calloutStates = new AnimatorController();
+        calloutStates.AddState("callout_close", 0f, new ShowParts(new[] { "Callout" }));
+        calloutStates.AddState("callout_open", 0f, new ShowParts(new[] { "Callout" }, "Callout"));
+        mission.Callout.AddComponent<Animator>().runtimeAnimatorController = calloutStates;
         mission.FlavorText = Label("Flavor", mission.Callout.transform, "");
         mission.StartButton = MakeButton("Start", mission.Callout.transform, "Start");
         return go;
@@ -605,6 +611,15 @@ public class Scene
         GameObject go = Ui(name, set.transform);
         go.AddComponent<CanvasGroup>();
         return go.AddComponent<T>();
+    }
+
+    /// <summary>
+    /// A part of a page that its animator's states show and hide.
+    /// </summary>
+    static T Part<T>(T part) where T : Component
+    {
+        part.gameObject.AddComponent<CanvasGroup>();
+        return part;
     }
 
     static Text Label(string name, Transform parent, string text)

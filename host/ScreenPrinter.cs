@@ -22,21 +22,21 @@ public static class ScreenPrinter
             {
                 screen.AppendLine("  state " + PathOf(animator.transform, page) + ": " + animator.currentState);
             }
-            foreach (Text text in page.GetComponentsInChildren<Text>().Where(t => t.text.Length > 0 && !InButton(t.transform, page)))
+            foreach (Text text in page.GetComponentsInChildren<Text>().Where(t => t.text.Length > 0 && !InButton(t.transform, page) && !Hidden(t)))
             {
                 screen.AppendLine("  text " + PathOf(text.transform, page) + ": " + text.text.Replace("\n", " / "));
             }
-            foreach (InputField input in page.GetComponentsInChildren<InputField>())
+            foreach (InputField input in page.GetComponentsInChildren<InputField>().Where(i => !Hidden(i)))
             {
                 screen.AppendLine("  input " + PathOf(input.transform, page) + ": " + input.text);
             }
-            foreach (Button button in page.GetComponentsInChildren<Button>())
+            foreach (Button button in page.GetComponentsInChildren<Button>().Where(b => !Hidden(b)))
             {
                 Image lockImage = button.GetComponentsInChildren<Image>().FirstOrDefault(i => i.name == "Lock" && i.enabled);
                 screen.AppendLine("  button " + PathOf(button.transform, page) + ": " + Label(button)
                     + (button.IsInteractable() ? "" : " (disabled)") + (lockImage != null ? " (locked)" : ""));
             }
-            foreach (Meter meter in page.GetComponentsInChildren<Meter>())
+            foreach (Meter meter in page.GetComponentsInChildren<Meter>().Where(m => !Hidden(m)))
             {
                 screen.AppendLine("  meter " + PathOf(meter.transform, page) + ": " + Level(meter).ToString("0.00"));
                 FitnessMeter fitness = meter as FitnessMeter;
@@ -73,11 +73,11 @@ public static class ScreenPrinter
     }
 
     /// <summary>
-    /// The texts inside the button that are not inside a button of their own.
+    /// The texts inside the button that are neither hidden nor inside a button of their own.
     /// </summary>
     public static string[] Labels(Button button)
     {
-        return button.GetComponentsInChildren<Text>().Where(t => t.text.Length > 0 && NGUITools.FindInParents<Button>(t.gameObject) == button).Select(t => t.text).ToArray();
+        return button.GetComponentsInChildren<Text>().Where(t => t.text.Length > 0 && !Hidden(t) && NGUITools.FindInParents<Button>(t.gameObject) == button).Select(t => t.text).ToArray();
     }
 
     static bool InButton(Transform t, Page page)
@@ -85,6 +85,22 @@ public static class ScreenPrinter
         for (Transform p = t; p != null && p != page.transform; p = p.parent)
         {
             if (p.GetComponent<Button>() != null)
+            {
+                return true;
+            }
+        }
+        return false;
+    }
+
+    /// <summary>
+    /// Whether a CanvasGroup on it or its parents has hidden it.
+    /// </summary>
+    static bool Hidden(Component c)
+    {
+        for (Transform t = c.transform; t != null; t = t.parent)
+        {
+            CanvasGroup group = t.GetComponent<CanvasGroup>();
+            if (group != null && group.enabled && group.alpha == 0f)
             {
                 return true;
             }

@@ -61,9 +61,10 @@ public class PlayTests
             Assert.Contains("[DialoguePage] state LeftPanelOpen", screen);
             Assert.Contains("text LeftPanel/Dialogue: Doc Bohdie here.", screen);
 
-            screen = game.Play("click LeftPanel/Next", "wait 1");
+            screen = game.Play("click RightPanel/Next", "click LeftPanel/Next", "wait 1");
             Assert.Contains("[DialoguePage] state RightPanelOpen", screen);
             Assert.Contains("text RightPanel/Name: Director Scarlett", screen);
+            Assert.DoesNotContain("LeftPanel/", screen);
 
             Assert.Contains("stack: FovWarningPage > HudPage > LoginPage\n", game.Play("click RightPanel/Next", "wait 1.5"));
             Assert.Single(Regex.Matches(game.Log, "Start Level: +MapLevel"));
@@ -87,6 +88,7 @@ public class PlayTests
             screen = game.Play("click Submit", "wait 1");
             Assert.Contains("[LoginPage] state Confirmation", screen);
             Assert.Contains("text Welcome: Ann", screen);
+            Assert.DoesNotContain("button Submit", screen);
 
             screen = game.Play("wait 2", "click LeftPanel/Next", "wait 1", "click RightPanel/Next", "wait 1.5");
             Assert.Contains("stack: FovWarningPage > HudPage > MapPage > Map3dPage\n", screen);
@@ -127,9 +129,10 @@ public class PlayTests
 
             screen = game.Play("click Andromeda", "wait 1.2");
             Assert.Contains("[MapPage] state OpenStar", screen);
-            Assert.Contains("button Missions/MissionButtonBr(Clone): Asteroid Alley A denser belt, with more rocks. (locked)", screen);
+            Assert.Contains("button Missions/MissionButtonBr(Clone): Asteroid Alley (locked)", screen);
 
-            screen = game.Play("click Asteroid Alley", "click First Flight");
+            screen = game.Play("click Asteroid Alley", "click Start", "wait 2", "click First Flight");
+            Assert.Contains("stack: FovWarningPage > HudPage > MapPage > Map3dPage\n", screen);
             Assert.Contains("state Missions/MissionButtonTl(Clone)/Callout: callout_open", screen);
             Assert.Contains("state Missions/MissionButtonBr(Clone)/Callout: callout_close", screen);
 
