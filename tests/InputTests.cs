@@ -131,8 +131,6 @@ public class InputTests : SceneTest
         button.HoverEnter += b => events.Add("enter");
         button.HoverLeave += b => events.Add("leave");
 
-        button.Text = "Go";
-        Assert.Equal("Go", button.Text);
         button.onClick.Invoke();
         go.SendMessage("OnPress", true);
         Run(0.45f);

@@ -270,7 +270,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void CheatsStartTheQuickMissionFillTheMetersAndSkipTheRun()
+    public void CheatsStartTheQuickMissionFillTheMetersSpendTheShieldsAndSkipTheRun()
     {
         using (var game = new GameProcess(GameProcess.NewFolder(), "--cheats"))
         {
@@ -281,7 +281,12 @@ public class PlayTests
             game.Play("key Escape", "wait 0.5", "click Quit Level", "wait 1.5");
             game.Play("key R LeftShift", "wait 1", "click LeftPanel/Next", "wait 1.5", "click Continue", "wait 6");
             Assert.Contains("text ShieldMeter/Shields: 5", game.Play("key S"));
+            Assert.Contains("text ShieldMeter/Shields: 0", game.Play("key S LeftShift"));
+            Assert.Contains("[SeedRunnerSummaryPage]", game.Play("wait 4"));
+            Assert.Contains("text LeftPanel/Dialogue: The ship is wrecked.", game.Play("click Continue", "wait 1"));
+            Assert.Contains("stack: FovWarningPage > HudPage > MapPage > Map3dPage\n", game.Play("click LeftPanel/Next", "wait 1.5"));
 
+            game.Play("key R LeftShift", "wait 1", "click LeftPanel/Next", "wait 1.5", "click Continue", "wait 6");
             Assert.Contains("[SeedRunnerSummaryPage]", game.Play("key W", "wait 2.5"));
         }
     }

@@ -5,22 +5,12 @@ namespace UnityEngine
     {
         static System.Random s_Random = new System.Random();
 
-        public static void InitState(int seed)
-        {
-            s_Random = new System.Random(seed);
-        }
-
         /// <summary>
         /// max is exclusive, as the engine's integer Range.
         /// </summary>
         public static int Range(int min, int max)
         {
             return max <= min ? min : s_Random.Next(min, max);
-        }
-
-        public static float Range(float min, float max)
-        {
-            return min + (float)s_Random.NextDouble() * (max - min);
         }
     }
 }
