@@ -435,9 +435,10 @@ public class Scene
         mission.Attention = Ui("Attention", go.transform);
         mission.Callout = Ui("Callout", go.transform);
         mission.Callout.AddComponent<CanvasGroup>();
+        string[] callout = { "Callout" };
         var calloutStates = new AnimatorController();
-        calloutStates.AddState("callout_close", 0f, new ShowParts(new[] { "Callout" }));
-        calloutStates.AddState("callout_open", 0f, new ShowParts(new[] { "Callout" }, "Callout"));
+        calloutStates.AddState("callout_close", 0f, new ShowParts(callout));
+        calloutStates.AddState("callout_open", 0f, new ShowParts(callout, "Callout"));
         mission.Callout.AddComponent<Animator>().runtimeAnimatorController = calloutStates;
         mission.FlavorText = Label("Flavor", mission.Callout.transform, "");
         mission.StartButton = MakeButton("Start", mission.Callout.transform, "Start");
