@@ -25,6 +25,7 @@ public class CutscenePage : TransitionPage
     base.Hide();
     // Stopping by name only works because the coroutine was started by the same string name.
     this.StopCoroutine( "Co_WaitForMovie" );
+    StopMovie();
   }
 
   protected override void OnTransitionInEnd( )

@@ -82,6 +82,7 @@ public class CylavelButton : Button
   /// </summary>
   protected override void OnEnable()
   {
+    base.OnEnable();
     m_FirstFrameEnabled = true;
     m_IsHighlighted = false;
   }

@@ -161,9 +161,7 @@ public class CylavelRealSense : MonoBehaviour
         m_CurrentUserId     = -1;
         m_FaceDetected      = false;
         m_HeadPos_Valid     = false;
-        // Unlike the other flags this one resets to true; it only becomes false once a face update
-        // has run.
-        m_FaceAngles_Valid  = true;
+        m_FaceAngles_Valid  = false;
         m_HeadPos_World     = Vector3.zero;
         m_FaceEulerAngles   = Vector3.zero;
         m_FaceMouthOpen     = 0;
@@ -534,6 +532,7 @@ public class CylavelRealSense : MonoBehaviour
         catch (Exception e)
         {
             UnityEngine.Debug.LogException(e);
+            m_SenseManager.ReleaseFrame();
         }
     }
 

@@ -14,6 +14,7 @@ public class ExerciseArmCircles : Exercise
 
     void OnEnable()
     {
+        FirstPass = true;
         Reset();
     }
 

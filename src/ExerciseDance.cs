@@ -17,6 +17,7 @@ public class ExerciseDance : Exercise
 
     void OnEnable()
     {
+        FirstPass = true;
         Reset();
     }
 

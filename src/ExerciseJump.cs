@@ -12,6 +12,7 @@ public class ExerciseJump : Exercise
 
     void OnEnable()
     {
+        FirstPass = true;
         Reset();
     }
 

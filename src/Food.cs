@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 using System.Xml;
 
 /// <summary>
@@ -57,31 +58,31 @@ public class Food
                             {
                                 // Missing attributes keep their earlier value. When parsing fails,
                                 // TryParse sets the field to 0.
-                                float.TryParse(reader.Value, out Calories);
+                                float.TryParse(reader.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out Calories);
                             }
                             else if (reader.Name == "fat")
                             {
-                                float.TryParse(reader.Value, out Fat);
+                                float.TryParse(reader.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out Fat);
                             }
                             else if (reader.Name == "protein")
                             {
-                                float.TryParse(reader.Value, out Protein);
+                                float.TryParse(reader.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out Protein);
                             }
                             else if (reader.Name == "carbs")
                             {
-                                float.TryParse(reader.Value, out Carbs);
+                                float.TryParse(reader.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out Carbs);
                             }
                             else if (reader.Name == "sugars")
                             {
-                                float.TryParse(reader.Value, out Sugars);
+                                float.TryParse(reader.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out Sugars);
                             }
                             else if (reader.Name == "fiber")
                             {
-                                float.TryParse(reader.Value, out Fiber);
+                                float.TryParse(reader.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out Fiber);
                             }
                             else if (reader.Name == "vitamins")
                             {
-                                float.TryParse(reader.Value, out Vitamins);
+                                float.TryParse(reader.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out Vitamins);
                             }
                         }
                     }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Xml;
 
@@ -36,7 +37,7 @@ public class FoodData : MonoBehaviour
         public void Read(XmlReader reader)
         {
             Name = reader.GetAttribute("name");
-            float.TryParse(reader.GetAttribute("normalizationPercent"), out NormalizationPercent);
+            float.TryParse(reader.GetAttribute("normalizationPercent"), NumberStyles.Float, CultureInfo.InvariantCulture, out NormalizationPercent);
            
             while(reader.Read())
             {
@@ -95,10 +96,10 @@ public class FoodData : MonoBehaviour
             /// </summary>
             public void Read(XmlReader reader)
             {
-                float.TryParse(reader.GetAttribute("low"), out Low);
-                float.TryParse(reader.GetAttribute("target"), out Target);
-                float.TryParse(reader.GetAttribute("high"), out High);
-                float.TryParse(reader.GetAttribute("maximum"), out Maximum);
+                float.TryParse(reader.GetAttribute("low"), NumberStyles.Float, CultureInfo.InvariantCulture, out Low);
+                float.TryParse(reader.GetAttribute("target"), NumberStyles.Float, CultureInfo.InvariantCulture, out Target);
+                float.TryParse(reader.GetAttribute("high"), NumberStyles.Float, CultureInfo.InvariantCulture, out High);
+                float.TryParse(reader.GetAttribute("maximum"), NumberStyles.Float, CultureInfo.InvariantCulture, out Maximum);
             }
         }
     }
@@ -315,6 +316,7 @@ public class FoodData : MonoBehaviour
                 break;
             }
         }
+        reader.Close();
 
         // Resolving must wait until the whole file is read, because Foods may come after the
         // menus.

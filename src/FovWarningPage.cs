@@ -154,8 +154,7 @@ public class FovWarningPage : TransitionPage
                 
                 if(CylavelRealSense.Instance.BlobPosValid)
                 {
-                    Vector3 center = CylavelRealSense.Instance.BlobPosClosest;
-                    // Both values come from the closest blob position.
+                    Vector3 center = CylavelRealSense.Instance.BlobPosCenter;
                     Vector3 closest = CylavelRealSense.Instance.BlobPosClosest;
                     text += string.Format("Blob Center: {0:0.00}, {1:0.00}, {2:0.00}\n", center.x, center.y, center.z);
                     text += string.Format("Blob Closest: {0:0.00}, {1:0.00}, {2:0.00}\n", closest.x, closest.y, closest.z);

@@ -205,8 +205,8 @@ public class IniFile {
 
         foreach (var entry in m_SectionTable) {
             // Only direct children are returned: the last separator must be the one that ends the
-            // prefix. The prefix check here is case-sensitive, unlike the dictionary.
-            if (entry.Key.StartsWith(subsectionName) && entry.Key.LastIndexOf('\\') == subsectionName.Length - 1) {
+            // prefix.
+            if (entry.Key.StartsWith(subsectionName, StringComparison.OrdinalIgnoreCase) && entry.Key.LastIndexOf('\\') == subsectionName.Length - 1) {
                 subsections.Add(entry.Key);
             }
         }

@@ -29,6 +29,8 @@ public class LoginPage : TransitionPage {
         StopCoroutine("Co_Login");
         StopCoroutine("Co_WaitForFace");
         StopCoroutine("Co_WaitForRegistration");
+        SubmitRegistration.onClick.RemoveAllListeners();
+        Core.Instance.PageSet.GetPage<FovWarningPage>().StayVisible = false;
     }
 
     public void WaitForFace() {
@@ -105,6 +107,7 @@ public class LoginPage : TransitionPage {
 
     public void WaitForRegistration() {
         StopCoroutine("Co_WaitForRegistration");
+        SubmitRegistration.onClick.RemoveAllListeners();
         StartCoroutine("Co_WaitForRegistration");
     }
 

@@ -12,6 +12,7 @@ public class NGUIRealSenseInput : NGUICustomInput
     Vector3     m_Position;
     bool        m_GestureFist;
     bool        m_GestureFistDown;
+    bool        m_GestureFistUp;
 
     void
     Start()
@@ -56,7 +57,7 @@ public class NGUIRealSenseInput : NGUICustomInput
         if (CylavelRealSense.Instance.IsValid)
         {
             // Buttons other than 0 always report Up, so they never count as held.
-            return (button == 0) ? !m_GestureFist : true;
+            return (button == 0) ? m_GestureFistUp : true;
         }
         else
         {
@@ -97,11 +98,11 @@ public class NGUIRealSenseInput : NGUICustomInput
                         break;
                     }
                 }
-                // An X outside -1..1 runs the loop off the end and is clamped to the rightmost
-                // button; a value left of -1 also ends up there.
+                // An X outside -1..1 runs the loop off the end and is clamped to the nearest end
+                // button.
                 if (iActiveButton >= buttons.Length)
                 {
-                    iActiveButton--;
+                    iActiveButton = (pos.x < -1.0f) ? 0 : iActiveButton - 1;
                 }
 
                 CylavelButton button = buttons[iActiveButton]; 
@@ -134,10 +135,12 @@ public class NGUIRealSenseInput : NGUICustomInput
                 // Down is true only on the first frame of a press, because the coroutine runs once
                 // per frame.
                 m_GestureFistDown = !m_GestureFist;
+                m_GestureFistUp = false;
                 m_GestureFist = true;
             }
             else
             {
+                m_GestureFistUp = m_GestureFist;
                 m_GestureFist = false;
                 m_GestureFistDown = false;
             }

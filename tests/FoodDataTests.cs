@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -9,7 +10,7 @@ using Xunit;
 public class FoodDataTests : SceneTest
 {
     const string Foods = @"<Foods>
-      <Food><Overview name='A' servingSize='1 cup'/><Serving carbs='10' fat='5' protein='4' fiber='2' vitamins='8'/></Food>
+      <Food><Overview name='A' servingSize='1 cup'/><Serving carbs='10' fat='5' protein='4.0' fiber='2' vitamins='8'/></Food>
       <Food><Overview name='B'/><Serving carbs='20'/></Food>
       <Food><Overview name='C'/><Serving fat='20'/></Food>
     </Foods>";
@@ -68,12 +69,17 @@ public class FoodDataTests : SceneTest
     }
 
     [Fact]
-    public void ScoresAreFractionsOfTheTargetWithFatAndCarbsCountingAgainst()
+    public void ScoresAreFractionsOfTheTargetWithFatAndCarbsCountingAgainstUnderAnyLocale()
     {
+        CultureInfo commaDecimals = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        commaDecimals.NumberFormat.NumberDecimalSeparator = ",";
+        commaDecimals.NumberFormat.NumberGroupSeparator = ".";
+        CultureInfo.CurrentCulture = commaDecimals;
         FoodData data = Load(@"<DailyTarget name='default' normalizationPercent='0.5'>
             <Carbs target='40' maximum='100'/><Fat target='20' maximum='50'/><Protein target='20' maximum='40'/>
             <Fiber target='10' maximum='20'/><Vitamins target='20' maximum='40'/></DailyTarget>
             <Menu name='default'><FoodPair foodA='A' foodB='B'/></Menu>");
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         data.SetActiveDailyTarget("default");
         data.SetActiveMenu("default");
         Food a, b;

@@ -105,7 +105,7 @@ public class InputTests : SceneTest
         Assert.False(input.GetMouseButtonDown(0));
 
         RealSenseCamera.Fist = false;
-        Run(0.1f);
+        Run(1f / 30f);
         Assert.True(input.GetMouseButtonUp(0));
         Assert.False(input.GetMouseButton(0));
     }

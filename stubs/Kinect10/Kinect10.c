@@ -8,7 +8,7 @@
 #define S_OK 0
 #define E_POINTER ((int32_t)0x80004003)
 #define E_INVALIDARG ((int32_t)0x80070057)
-#define ERROR_INVALID_OPERATION 0x10DD
+#define HRESULT_FROM_WIN32_ERROR_INVALID_OPERATION ((int32_t)0x800710DD)
 #define E_NUI_STREAM_NOT_ENABLED ((int32_t)0x83010002)
 
 #define NUI_INITIALIZE_FLAG_USES_SKELETON 0x8
@@ -58,9 +58,10 @@ typedef struct
   int32_t lCenterY;
 } NUI_IMAGE_VIEW_AREA;
 
-typedef void (*NuiStatusProc)(int32_t hrStatus, const wchar_t *instanceName, const wchar_t *uniqueDeviceName);
+typedef void (*NuiStatusProc)(int32_t hrStatus, const wchar_t *instanceName, const wchar_t *uniqueDeviceName, void *pUserData);
 
 static NuiStatusProc s_callback;
+static void *s_userData;
 static uint32_t s_initFlags;
 static int s_tracking;
 static uint32_t s_frameNumber;
@@ -75,8 +76,8 @@ static int64_t NowMs(void)
 
 void NuiSetDeviceStatusCallback(NuiStatusProc callback, void *userData)
 {
-  (void)userData;
   s_callback = callback;
+  s_userData = userData;
 }
 
 int32_t NuiInitialize(uint32_t dwFlags)
@@ -86,7 +87,7 @@ int32_t NuiInitialize(uint32_t dwFlags)
   s_frameNumber = 0;
   s_startMs = NowMs();
   if (s_callback)
-    s_callback(S_OK, L"Kinect10", L"Kinect10");
+    s_callback(S_OK, L"Kinect10", L"Kinect10", s_userData);
   return S_OK;
 }
 
@@ -101,7 +102,7 @@ int32_t NuiSkeletonTrackingEnable(void *hNextFrameEvent, uint32_t dwFlags)
 {
   (void)hNextFrameEvent;
   if (!(s_initFlags & NUI_INITIALIZE_FLAG_USES_SKELETON))
-    return ERROR_INVALID_OPERATION;
+    return HRESULT_FROM_WIN32_ERROR_INVALID_OPERATION;
   if (dwFlags & ~(uint32_t)NUI_SKELETON_TRACKING_FLAGS)
     return E_INVALIDARG;
   s_tracking = 1;

@@ -46,8 +46,8 @@ namespace CYLAVEL.Kinect
         public static extern int NuiImageGetColorPixelCoordinatesFromDepthPixel( NuiImageResolution colorResolution,  NuiImageViewArea  viewArea, int depthX, int depthY, 
                                                         ushort depthValue, ref int x, ref int y);
 
-      [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-      public delegate void NuiStatusDelegage(int status,  IntPtr instanceName, IntPtr uniqueDeviceName);
+      [UnmanagedFunctionPointer(CallingConvention.StdCall)]
+      public delegate void NuiStatusDelegage(int status,  IntPtr instanceName, IntPtr uniqueDeviceName, IntPtr userData);
     }
 
     /// <summary>
@@ -56,13 +56,13 @@ namespace CYLAVEL.Kinect
     /// </summary>
     private enum Win32Error : uint
     {
-      InvalidOperation = 0x10DD,
+      InvalidOperation = 0x800710DD,
       InvalidArg = 0x80070057,
       OutOfMemory = 0x8007000E,
       Pointer = 0x80004003  //E_POINTER          
     }
 
-    public static void StatusCallback(int status,  IntPtr instanceName,  IntPtr uniqueDeviceName)
+    public static void StatusCallback(int status,  IntPtr instanceName,  IntPtr uniqueDeviceName, IntPtr userData)
     {
       Debug.Log("Kinect Status: " + status );
     }
@@ -94,7 +94,7 @@ namespace CYLAVEL.Kinect
 
         if (hr != 0)
         {
-          if (hr == (int)Win32Error.InvalidOperation)
+          if (hr == unchecked ((int)Win32Error.InvalidOperation))
           {
             return Result.NotInitialized;
           }
