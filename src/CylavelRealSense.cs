@@ -490,23 +490,23 @@ public class CylavelRealSense : MonoBehaviour
                                 }
 
                                 // Handle Pose Data
-                                PXCMFaceData.PoseData faceData = firstFace.QueryPose();
-                                if (faceData != null)
+                                PXCMFaceData.PoseData poseData = firstFace.QueryPose();
+                                if (poseData != null)
                                 {
                                     m_FaceDetected = true;
 
                                     PXCMFaceData.PoseEulerAngles angles;
                                     PXCMFaceData.HeadPosition headPosition;
                                     // Fetched but not used in deciding anything.
-                                    Int32 confidence = faceData.QueryConfidence();
+                                    Int32 confidence = poseData.QueryConfidence();
 
-                                    if (faceData.QueryHeadPosition(out headPosition))
+                                    if (poseData.QueryHeadPosition(out headPosition))
                                     {
                                         m_HeadPos_Valid = true;
                                         m_HeadPos_World = new Vector3(headPosition.headCenter.x, headPosition.headCenter.y, headPosition.headCenter.z);
                                     }
 
-                                    if (faceData.QueryPoseAngles(out angles))
+                                    if (poseData.QueryPoseAngles(out angles))
                                     {
                                         m_FaceAngles_Valid = true;
                                         m_FaceEulerAngles = new Vector3(angles.pitch, angles.yaw, angles.roll);

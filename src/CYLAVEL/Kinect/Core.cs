@@ -20,7 +20,7 @@ namespace CYLAVEL.Kinect
     /// Keeps the status-callback delegate from being collected while native code holds a pointer to
     /// it; freed in Uninit.
     /// </summary>
-    static System.Runtime.InteropServices.GCHandle m_GcHandleSd;
+    static GCHandle m_GcHandleSd;
 
     private struct Native
     {
@@ -40,14 +40,14 @@ namespace CYLAVEL.Kinect
         public static extern void NuiShutdown();
 
       [DllImport("Kinect10.dll")]
-        public static extern void NuiSetDeviceStatusCallback(NuiStatusDelegage d, IntPtr userData);
+        public static extern void NuiSetDeviceStatusCallback(NuiStatusDelegate d, IntPtr userData);
 
       [DllImport("Kinect10.dll")]
         public static extern int NuiImageGetColorPixelCoordinatesFromDepthPixel( NuiImageResolution colorResolution,  NuiImageViewArea  viewArea, int depthX, int depthY, 
                                                         ushort depthValue, ref int x, ref int y);
 
       [UnmanagedFunctionPointer(CallingConvention.StdCall)]
-      public delegate void NuiStatusDelegage(int status,  IntPtr instanceName, IntPtr uniqueDeviceName, IntPtr userData);
+      public delegate void NuiStatusDelegate(int status,  IntPtr instanceName, IntPtr uniqueDeviceName, IntPtr userData);
     }
 
     /// <summary>
@@ -71,7 +71,7 @@ namespace CYLAVEL.Kinect
     {
       try
       {
-        Native.NuiStatusDelegage d = StatusCallback;
+        Native.NuiStatusDelegate d = StatusCallback;
 
         // The local delegate would otherwise be unreachable after Init returns, and a later native
         // status callback would call into a collected delegate.
@@ -656,7 +656,7 @@ public class Core : MonoBehaviour
     {
       if(level is T)
       {
-        m_CurrentLevel = level as T;
+        m_CurrentLevel = level;
         break;
       }
     }

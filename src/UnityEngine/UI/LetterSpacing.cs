@@ -50,7 +50,7 @@ namespace UnityEngine.UI
             Vector3 pos;
             // Spacing is in hundredths of the font size: a spacing of 10 at size 40 adds 4 units
             // per character.
-            float letterSpacing = this.spacing * (float)text.fontSize / (float)100.0;
+            float letterSpacing = this.spacing * text.fontSize / 100.0f;
             float alignmentFactor = 0;
             int glyphIdx = 0;
 
