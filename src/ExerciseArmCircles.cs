@@ -49,9 +49,9 @@ public class ExerciseArmCircles : Exercise
             && Player.Skeleton.LeftShoulder != Vector3.zero
             && Player.Skeleton.RightShoulder != Vector3.zero)
         {
-            // Despite its name this is the shoulder-to-shoulder direction; every arm bone is
+            // The shoulder-to-shoulder direction; every arm bone is
             // compared against it.
-            Vector3 elbowToShoulder = Vector3.Normalize(Player.Skeleton.LeftShoulder - Player.Skeleton.RightShoulder);
+            Vector3 shoulderAxis = Vector3.Normalize(Player.Skeleton.LeftShoulder - Player.Skeleton.RightShoulder);
             float halfArcDegrees = MaxCircleArcDegrees / 2.0f;
 
             Vector3 leftElbowToHand = Vector3.Normalize(Player.Skeleton.LeftElbow - Player.Skeleton.LeftHand);
@@ -59,10 +59,10 @@ public class ExerciseArmCircles : Exercise
             Vector3 rightElbowToHand = Vector3.Normalize(Player.Skeleton.RightElbow - Player.Skeleton.RightHand);
             Vector3 rightShoulderToElbow = Vector3.Normalize(Player.Skeleton.RightShoulder - Player.Skeleton.RightElbow);
 
-            if (!ExceedsArc(leftElbowToHand, elbowToShoulder, halfArcDegrees)
-                && !ExceedsArc(leftShoulderToElbow, elbowToShoulder, halfArcDegrees)
-                && !ExceedsArc(rightElbowToHand, elbowToShoulder, halfArcDegrees)
-                && !ExceedsArc(rightShoulderToElbow, elbowToShoulder, halfArcDegrees))
+            if (!ExceedsArc(leftElbowToHand, shoulderAxis, halfArcDegrees)
+                && !ExceedsArc(leftShoulderToElbow, shoulderAxis, halfArcDegrees)
+                && !ExceedsArc(rightElbowToHand, shoulderAxis, halfArcDegrees)
+                && !ExceedsArc(rightShoulderToElbow, shoulderAxis, halfArcDegrees))
             {
                 if (FirstPass)
                 {

@@ -21,7 +21,7 @@ public class ExerciseJogInPlace : Exercise
 
         WentDown = false;
         WentUp = false;
-        BaseTime = UnityEngine.Time.time;
+        BaseTime = Time.time;
     }
 
     protected override void Update()
@@ -51,7 +51,7 @@ public class ExerciseJogInPlace : Exercise
 
         // Judged once per TimeCheck window: the player must bend and straighten a knee within each
         // second or the window counts as a fail.
-        if (UnityEngine.Time.time - BaseTime >= TimeCheck)
+        if (Time.time - BaseTime >= TimeCheck)
         {
             if (Override || WentUp == true && WentDown == true)
                 OnSuccess();

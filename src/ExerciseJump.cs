@@ -40,18 +40,18 @@ public class ExerciseJump : Exercise
                 StartHips = Vector3.Dot(Player.WorldSkeleton.Hips, Vector3.up);
             }
 
-            float DotHips = Vector3.Dot(Player.WorldSkeleton.Hips, Vector3.up);
+            float hipsHeight = Vector3.Dot(Player.WorldSkeleton.Hips, Vector3.up);
 
-            if (DotHips > StartHips + difference)
+            if (hipsHeight > StartHips + difference)
                 WentUp = true;
 
             // Landing counts at half the rise, e.g. within 0.025 m of the baseline for a 0.05 m
             // jump, which tolerates noise.
-            if (DotHips <= StartHips + (difference / 2))
+            if (hipsHeight <= StartHips + (difference / 2))
                 if (WentUp)
                     WentDown = true;
 
-            Debug.Log(DotHips + " <> " + StartHips + (difference));
+            Debug.Log(hipsHeight + " <> " + StartHips + (difference));
         }
         if (Override || WentUp && WentDown)
         {

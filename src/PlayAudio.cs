@@ -22,11 +22,11 @@ public class PlayAudio : MonoBehaviour
 
 	private IEnumerator Co_Play()
 	{
-		float duration = 0;
+		float elapsedTime = 0;
 		// Waits by accumulating frame time, so the Delay is measured in scaled game time.
-		while(duration < Delay)
+		while(elapsedTime < Delay)
 		{
-			duration += Time.deltaTime;
+			elapsedTime += Time.deltaTime;
 			yield return null;
 		}
 		foreach(AudioClip audioClip in AudioClips)
