@@ -26,11 +26,11 @@ public class FaceRecognitionPage : InstructionsPage
 	{
 		base.OnTransitionInEnd ();
 
-		StopCoroutine("Co_WaitForHand");
-		StartCoroutine("Co_WaitForHand");
+		StopCoroutine("Co_WaitForHead");
+		StartCoroutine("Co_WaitForHead");
 	}
 
-	private IEnumerator Co_WaitForHand()
+	private IEnumerator Co_WaitForHead()
 	{
 		// The field-of-view warning is held visible until the head is found.
 		Core.Instance.PageSet.GetPage<FovWarningPage>().StayVisible = true;

@@ -78,7 +78,7 @@ public class FovWarningPage : TransitionPage
         Details.text = string.Empty;
         if(WarningHighlight != null)
         {
-            WarningHighlight.color = new Color(1, 1, 1, 1);
+            WarningHighlight.color = Color.white;
         }
         User.sprite = UserFovOk;
         User.color = Color.green;
@@ -203,7 +203,7 @@ public class FovWarningPage : TransitionPage
                     isVisible = true;
                     if(WarningHighlight != null)
                     {
-                        WarningHighlight.color = new Color(1, 0, 0, 1);
+                        WarningHighlight.color = Color.red;
                     }
 
                     if(fov.x < 0)
@@ -224,7 +224,7 @@ public class FovWarningPage : TransitionPage
                     isVisible = true;
                     if(WarningHighlight != null)
                     {
-                        WarningHighlight.color = new Color(1, 0, 0, 1);
+                        WarningHighlight.color = Color.red;
                     }
 
                     if(fov.y < 0)
@@ -245,7 +245,7 @@ public class FovWarningPage : TransitionPage
                     isVisible = true;
                     if(WarningHighlight != null)
                     {
-                        WarningHighlight.color = new Color(1, 0, 0, 1);
+                        WarningHighlight.color = Color.red;
                     }
                     MoveBack.gameObject.SetActive(true);
                     Text.text = "Move Away";
@@ -256,7 +256,7 @@ public class FovWarningPage : TransitionPage
                     isVisible = true;
                     if(WarningHighlight != null)
                     {
-                        WarningHighlight.color = new Color(1, 0, 0, 1);
+                        WarningHighlight.color = Color.red;
                     }
                     MoveForward.gameObject.SetActive(true);
                     Text.text = "Move Closer";
@@ -285,7 +285,7 @@ public class FovWarningPage : TransitionPage
                     ResetWarning();
                     if(WarningHighlight != null)
                     {
-                        WarningHighlight.color = new Color(1, 0, 0, 1);
+                        WarningHighlight.color = Color.red;
                     }
                     Missing.gameObject.SetActive(true);
                     Text.text = "Face not found";
