@@ -229,7 +229,7 @@ public class FoodData : MonoBehaviour
             m_ActiveDailyTarget = m_DailyTargets.Values.First();
         }
 
-        UnityEngine.Debug.Log("Active DailyTarget = " + (m_ActiveDailyTarget != null ? m_ActiveDailyTarget.Name : "NULL"));
+        Debug.Log("Active DailyTarget = " + (m_ActiveDailyTarget != null ? m_ActiveDailyTarget.Name : "NULL"));
     }
 
     public DailyTarget ActiveDailyTarget
@@ -248,7 +248,7 @@ public class FoodData : MonoBehaviour
             m_ActiveMenu = m_Menus.Values.First();
         }
 
-        UnityEngine.Debug.Log("Active DailyTarget = " + (m_ActiveMenu != null ? m_ActiveMenu.Name : "NULL"));
+        Debug.Log("Active DailyTarget = " + (m_ActiveMenu != null ? m_ActiveMenu.Name : "NULL"));
     }
 
  
@@ -373,8 +373,8 @@ public class FoodData : MonoBehaviour
             // Food B must differ from A by at least 2 points and by more than 20% of its own
             // score, e.g. A at 4.0 needs B at or below 2.0 or at or above 6.0. This can loop
             // forever if no food qualifies.
-            while(foodA == foodB || UnityEngine.Mathf.Abs(foodAScore - foodBScore) < minDiff
-                 || UnityEngine.Mathf.Abs(1.0f - (foodAScore / foodBScore)) <= percentDiff);
+            while(foodA == foodB || Mathf.Abs(foodAScore - foodBScore) < minDiff
+                 || Mathf.Abs(1.0f - (foodAScore / foodBScore)) <= percentDiff);
         }
 
         // Swapping at random keeps the stored order of a pair from fixing which side each food

@@ -128,8 +128,8 @@ public class IniFile {
         foreach (var entry in m_SectionTable) {
             writer.WriteLine(String.Format("[{0}]", entry.Key));
 
-            foreach (var value in entry.Value) {
-                writer.WriteLine(String.Format("{0}={1}", value.Key, value.Value));
+            foreach (var kvp in entry.Value) {
+                writer.WriteLine(String.Format("{0}={1}", kvp.Key, kvp.Value));
             }
 
             writer.WriteLine(String.Empty);

@@ -198,8 +198,7 @@ public class SeedRunnerStage : Stage
                             lastFrame = -1;
                             timeout = 0.0f;
 
-                            HandWarningPage warning = Core.Instance.PageSet.GetPage<HandWarningPage>();
-                            warning.Push();
+                            Core.Instance.PageSet.GetPage<HandWarningPage>().Push();
                         }
                     }
                 }
@@ -238,8 +237,7 @@ public class SeedRunnerStage : Stage
                             timeout = 0.0f;
 
 
-                            FaceWarningPage warning = Core.Instance.PageSet.GetPage<FaceWarningPage>();
-                            warning.Push();
+                            Core.Instance.PageSet.GetPage<FaceWarningPage>().Push();
                         }
                     }
                 }
@@ -306,16 +304,16 @@ public class SeedRunnerStage : Stage
         // Fly Ship on to screen
         float shipMoveDuration = 0.5f;
         // Counts down from the duration. t runs 0→1 and may slightly pass 1 on the last frame.
-        float shipMoveElapsedTime = shipMoveDuration;
+        float shipMoveTimeLeft = shipMoveDuration;
         Vector3 shipFrom = new Vector3( 0.0f, 0.0f, -15.0f );
         Vector3 shipTo = new Vector3( 0.0f, 0.0f, 0.0f );
 
         AudioManager.Instance.FX.Play( EnterScreenSound );
 
-        while ( shipMoveElapsedTime > 0.0f )
+        while ( shipMoveTimeLeft > 0.0f )
         {
-            shipMoveElapsedTime -= Time.deltaTime;
-            float t = 1.0f - ( shipMoveElapsedTime / shipMoveDuration );
+            shipMoveTimeLeft -= Time.deltaTime;
+            float t = 1.0f - ( shipMoveTimeLeft / shipMoveDuration );
 
             m_Ship.transform.localPosition = Vector3.Lerp( shipFrom, shipTo, t );
 
@@ -428,7 +426,7 @@ public class SeedRunnerStage : Stage
     {
         // local state
         ShipLocation shipLoc = ShipLocation.Middle;
-        float shipMoveElapsedTime = 0.0f;
+        float shipMoveTimeLeft = 0.0f;
         Vector3 shipFromPos = Vector3.zero;
         Quaternion shipFromRot = Quaternion.identity;
         float cameraFromX = 0.0f;
@@ -495,7 +493,7 @@ public class SeedRunnerStage : Stage
 
             ///////////////////////////////////////////////////////////////////////////////////////////
             // change lane
-            if ( shipMoveElapsedTime <= 0.0f )
+            if ( shipMoveTimeLeft <= 0.0f )
             {
                 ShipLocation newShipLoc;
 
@@ -578,7 +576,7 @@ public class SeedRunnerStage : Stage
                 if ( newShipLoc < shipLoc )
                 {
                     shipLoc = newShipLoc;
-                    shipMoveElapsedTime = ShipLaneChangeDuration;
+                    shipMoveTimeLeft = ShipLaneChangeDuration;
                     shipFromPos = m_Ship.transform.localPosition;
                     shipFromRot = m_Ship.transform.localRotation;
                     cameraFromX = Camera.main.transform.localPosition.x;
@@ -588,7 +586,7 @@ public class SeedRunnerStage : Stage
                 else if ( newShipLoc > shipLoc )
                 {
                     shipLoc = newShipLoc;
-                    shipMoveElapsedTime = ShipLaneChangeDuration;
+                    shipMoveTimeLeft = ShipLaneChangeDuration;
                     shipFromPos = m_Ship.transform.localPosition;
                     shipFromRot = m_Ship.transform.localRotation;
                     cameraFromX = Camera.main.transform.localPosition.x;
@@ -597,9 +595,9 @@ public class SeedRunnerStage : Stage
                 }
             }
 
-            if ( shipMoveElapsedTime > 0.0f )
+            if ( shipMoveTimeLeft > 0.0f )
             {
-                shipMoveElapsedTime -= Time.deltaTime;
+                shipMoveTimeLeft -= Time.deltaTime;
 
                 Vector3 shipToPos;
                 Quaternion shipToRot;
@@ -622,7 +620,7 @@ public class SeedRunnerStage : Stage
                 
                 // Linear progress is reshaped by the ship's LaneChange curve. t can pass 1 on the
                 // final frame, depending on the curve.
-                float t = 1.0f - ( shipMoveElapsedTime / ShipLaneChangeDuration );
+                float t = 1.0f - ( shipMoveTimeLeft / ShipLaneChangeDuration );
                 t = m_Ship.LaneChange.Evaluate( t );
 
                 m_Ship.transform.localPosition = Vector3.Lerp( shipFromPos, shipToPos, t );
